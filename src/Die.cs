@@ -15,7 +15,6 @@ public class Die : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // A collider without a PlayerController makes this throw.
-        collision.GetComponent<PlayerController>().Die();
+        collision.GetComponent<PlayerController>()?.Die();
     }
 }

@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour
     public int nowPlayerJumpCount = 2;
 
     private int score;
-    private float exitTime = 1;
+    private float exitTime = 0;
     private float useTime;
     //==========游戏记录
     private int dieCount;
@@ -131,8 +131,7 @@ public class GameManager : MonoBehaviour
         if (exit)
         {
             exitTime += Time.deltaTime;
-            // The window closes once exitTime passes one second; its first use starts from 1, so
-            // it closes on the next step.
+            // The window closes once exitTime passes one second.
             if (exitTime > 1f)
             {
                 exit = false;
@@ -190,8 +189,9 @@ public class GameManager : MonoBehaviour
 
         gameOver.gameObject.SetActive(true);
 
-        // Both read 0 when the key is missing, so the HasKey checks seed a first record.
-        int ut = PlayerPrefs.GetInt("useTime");
+        // A missing score reads 0 and a missing time reads int.MaxValue, which any time beats; the
+        // HasKey checks seed a first record.
+        int ut = PlayerPrefs.GetInt("useTime", int.MaxValue);
         int s = PlayerPrefs.GetInt("score");
         if (!PlayerPrefs.HasKey("useTime"))
             PlayerPrefs.SetInt("useTime", (int)useTime);
@@ -206,8 +206,7 @@ public class GameManager : MonoBehaviour
             gameOver.record.SetActive(true);
         }
 
-        // Lower is better for time; on the first run ut is 0, so the check fails even though the
-        // seed above stored the time.
+        // Lower is better for time.
         if ((int)useTime < ut)
         {
             PlayerPrefs.SetInt("useTime", (int)useTime);
