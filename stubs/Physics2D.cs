@@ -122,13 +122,14 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var boxes = Boxes();
+            var owner = boxes.ToDictionary(b => b, b => b.Body());
             var touchingNow = new HashSet<(Rigidbody2D, BoxCollider2D)>();
             foreach (var body in Engine.Active<Rigidbody2D>().Where(r => r.simulated))
             {
                 body.velocity += new Vector2(0, -9.81f * body.gravityScale * dt);
                 body.transform.position += (Vector3)(body.velocity * dt);
-                var solids = boxes.Where(b => !b.isTrigger && b.Body() != body).ToList();
-                foreach (var own in boxes.Where(b => !b.isTrigger && b.Body() == body))
+                var solids = boxes.Where(b => !b.isTrigger && owner[b] != body).ToList();
+                foreach (var own in boxes.Where(b => !b.isTrigger && owner[b] == body))
                     foreach (var solid in solids.OrderByDescending(s => Math.Max(Overlap(own, s).x, 0) * Math.Max(Overlap(own, s).y, 0)))
                     {
                         var o = Overlap(own, solid);
@@ -158,7 +159,7 @@ namespace UnityEngine
             var overlappingNow = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (var i = 0; i < boxes.Count; i++)
                 for (var j = i + 1; j < boxes.Count; j++)
-                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && boxes[i].Body() != boxes[j].Body() && Overlaps(Overlap(boxes[i], boxes[j])))
+                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && owner[boxes[i]] != owner[boxes[j]] && Overlaps(Overlap(boxes[i], boxes[j])))
                         overlappingNow.Add((boxes[i], boxes[j]));
             Pairs(overlappingNow.Except(overlapping), "OnTriggerEnter2D");
             Pairs(overlapping.Except(overlappingNow), "OnTriggerExit2D");
