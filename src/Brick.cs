@@ -58,7 +58,7 @@ public class Brick : MonoBehaviour
             case BrickType.Broken:
                 // The collider is turned off only after the fade finishes, so the player stands on
                 // it for 0.45 seconds.
-                mr.material.DOColor(new Color(1, 1, 1, 1), 0.45f)
+                mr.material.DOColor(new Color(1, 1, 1, 0), 0.45f)
                     .onComplete = () => { GetComponent<Collider2D>().enabled = false; }; ;
                 break;
             //爆炸

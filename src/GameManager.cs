@@ -95,9 +95,13 @@ public class GameManager : MonoBehaviour
         difficulty = 1;
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         Exit();
+    }
+
+    private void FixedUpdate()
+    {
         //暂停
         if (pause)
             return;

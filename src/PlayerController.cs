@@ -92,7 +92,9 @@ public class PlayerController : MonoBehaviour
     private void Update()
     {
         SlowDescent();
-        // The body colour shows the jumps left: red for 0, yellow for 1, the start colour for 2.
+        // The body colour shows the jumps left: red for 0, yellow for 1, the start colour for 2;
+        // inside a checkpoint it keeps the cyan tint.
+        if (isGod) return;
         switch (GameManager.gm.nowPlayerJumpCount)
         {
             case 0:

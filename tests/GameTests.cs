@@ -188,6 +188,9 @@ public class GameTests
         Program.Load();
         Run("esc", "esc");
         Assert.True(Application.quitAsked);
+        Program.Load();
+        Run("Pause true", "esc", "esc");
+        Assert.True(Application.quitAsked);
     }
 
     [Fact]
