@@ -162,14 +162,14 @@ public class GameManager : MonoBehaviour
         dieCount++;
         // Each death costs 100 points.
         score -= 100;
-        StartCoroutine(ab());
+        StartCoroutine(Respawn());
     }
 
     /// <summary>
     /// Respawns the player at the latest checkpoint one second after death and hides and recentres
     /// the debris pieces.
     /// </summary>
-    IEnumerator ab()
+    IEnumerator Respawn()
     {
         yield return new WaitForSeconds(1f);
         player.transform.position = resurrection.position;
