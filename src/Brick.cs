@@ -59,7 +59,7 @@ public class Brick : MonoBehaviour
                 // The collider is turned off only after the fade finishes, so the player stands on
                 // it for 0.45 seconds.
                 mr.material.DOColor(new Color(1, 1, 1, 0), 0.45f)
-                    .onComplete = () => { GetComponent<Collider2D>().enabled = false; }; ;
+                    .onComplete = () => { GetComponent<Collider2D>().enabled = false; };
                 break;
             //爆炸
             case BrickType.Blast:
@@ -84,7 +84,7 @@ public class Brick : MonoBehaviour
             //变透明,消失
             case BrickType.Broken:
                 // After five seconds the blue colour and collider come back.
-                mr.material.DOColor(new Color32(0, 0, 255, 255), 0.45f).onComplete = () => { GetComponent<Collider2D>().enabled = true; }; ;
+                mr.material.DOColor(new Color32(0, 0, 255, 255), 0.45f).onComplete = () => { GetComponent<Collider2D>().enabled = true; };
                 break;
             //爆炸
             case BrickType.Blast:
@@ -105,7 +105,7 @@ public class Brick : MonoBehaviour
             case BrickType.Normal:
                 break;
             case BrickType.Broken:
-                mr.material.DOColor(new Color32(0, 0, 255, 255), 0.45f).onComplete = () => { GetComponent<Collider2D>().enabled = true; }; ;
+                mr.material.DOColor(new Color32(0, 0, 255, 255), 0.45f).onComplete = () => { GetComponent<Collider2D>().enabled = true; };
                 break;
             case BrickType.Blast:
                 transform.DOScale(Vector3.one, 0.15f);
