@@ -228,12 +228,11 @@ public class PlayerController : MonoBehaviour
     private void FacingDirection()
     {
         // A direction of 0 keeps the last facing.
-        var b = direction.x;
-        if (b == 1)
+        if (direction.x == 1)
         {
             transform.localScale = scale;
         }
-        else if (b == -1)
+        else if (direction.x == -1)
         {
             transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
         }
